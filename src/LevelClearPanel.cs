@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ADTransition;
 
 public class LevelClearPanel : MonoBehaviour {
 	public tk2dTextMesh scoreTxt;

@@ -149,12 +149,19 @@ public class SoundMgr : MonoBehaviour
 
     public void stopBgm(string bgmName = "")
     {
-
+        bgmSource.Stop();
     }
 
     public void stopEft(string eftName)
     {
-
+        AudioClip audioClip = hash[eftName] as AudioClip;
+        for (int n = 0; n < eftPlayers.Length; ++n)
+        {
+            if (audioClip != null && eftPlayers[n].clip == audioClip)
+            {
+                eftPlayers[n].Stop();
+            }
+        }
     }
 
     public bool isMute()

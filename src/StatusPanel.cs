@@ -21,6 +21,8 @@ public class StatusPanel : MonoBehaviour {
 		highScore.Commit();
 		highLv.text = SaveData.getInt("maxLv") + "";
 		highLv.Commit();
+		onceNum.text = SaveData.getInt("onceNum") + "";
+		onceNum.Commit();
 		// The banner stays up until closeThis hides it, so close the panel only through closeThis.
 		ADMgr.instance.showBanner();
 	}
