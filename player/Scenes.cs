@@ -19,7 +19,7 @@ public static class Scenes
         Engine.resources["howToPlay"] = Engine.Asset(HowToPlayPanel);
         Engine.resources["StatusPanel"] = Engine.Asset(StatusPanelPrefab);
         Engine.resources["ContinuePanel"] = Engine.Asset(ContinuePanelPrefab);
-        Engine.resources["SingleBlock"] = Engine.Asset(() => BlockObject("block", null, 0, 0, false));
+        Engine.resources["SingleBlock"] = Engine.Asset(() => BlockObject("block", null, 0, 0, false).gameObject);
         Engine.scenes["start"] = StartScene;
         Engine.scenes["block"] = BlockScene;
     }
@@ -145,7 +145,7 @@ public static class Scenes
         hud.particle = Make("starParticle", h, 280, -10).AddComponent<ParticleSystem>();
 
         GameObject clearObj = Make("LevelClearPanel", h, 0, 706, -10);
-        LevelClearPanel clear = clearObj.AddComponent<LevelClearPanel>();
+        LevelClearPanel clear = hud.lvClearPanel = clearObj.AddComponent<LevelClearPanel>();
         Text("levelClearTxt", clearObj.transform, 0, 150, "LEVEL CLEAR");
         clear.scoreTxt = Text("lvScoreTxt", clearObj.transform, 0, 80);
         clear.comboTxt = Text("lvComboTxt", clearObj.transform, 0, 30);
