@@ -99,7 +99,9 @@ public class PlayTests
         for (int y = 0; y < 13; y++) board["4_" + y] = y % 3;
         Game.Preset(("isNewUser", 1), ("slots", board), ("lv", 2), ("score", 40));
         Player p = Game.InGame(true);
+        ChartboostSDK.Chartboost.cacheInterstitial(ChartboostSDK.CBLocation.Default);
         string log = p.Run("press onOK", "wait 3");
+        Assert.Contains("[chartboost] interstitial shown at Default", log);
         Assert.Contains("[play games] score 40 to LEADERBOARD_ID_SCORE", log);
         Assert.Contains("[play games] score 2 to LEADERBOARD_ID_LEVEL", log);
         Assert.Contains("[dataeye] level fail 2 gameOver", log);
