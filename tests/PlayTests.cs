@@ -50,6 +50,7 @@ public class PlayTests
         string screen = p.Show();
         Assert.Contains("text scoreNum: 9", screen);
         Assert.Contains("text curClearNum: 6/60", screen);
+        Assert.Equal(0.1f, hud.bar.bar.transform.localScale.y, 3);
         Assert.Equal(9, SaveData.getInt("maxScore"));
         Assert.Equal(2, SaveData.getInt("maxCombo"));
         Assert.Equal(3, SaveData.getInt("onceNum"));

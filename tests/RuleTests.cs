@@ -61,6 +61,24 @@ public class RuleTests
     }
 
     [Fact]
+    public void MoreColoursComeInAtLevelsElevenAndThirtyOne()
+    {
+        Game.InGame();
+        BlockGroup piece = Game.Falling();
+        foreach (var (level, last) in new[] { (10, E), (11, F), (30, F), (31, G) })
+        {
+            Game.Set(Slots.instance, "level", level);
+            Block.eType max = A;
+            for (int i = 0; i < 100; i++)
+            {
+                Game.Call(piece, "randomType");
+                foreach (Block b in piece.blocks) if (b.type > max) max = b.type;
+            }
+            Assert.Equal(last, max);
+        }
+    }
+
+    [Fact]
     public void MoveIsRefusedIntoAFullOrTallerColumn()
     {
         Player p = Game.InGame();
