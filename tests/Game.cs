@@ -131,6 +131,15 @@ static class Game
         return p.Run("key down", "wait 1.5");
     }
 
+    /// <summary>B A A then A B B into column 0: the A's clear, and the B's that fall make a chain.</summary>
+    public static string Chain(this Player p)
+    {
+        p.Colour(Block.eType.B, Block.eType.A, Block.eType.A);
+        p.DropAt(0);
+        p.Colour(Block.eType.A, Block.eType.B, Block.eType.B);
+        return p.DropAt(0) + p.Run("wait 2");
+    }
+
     public static Block Cell(int x, int y)
     {
         Slot slot = ((Hashtable)Get(Slots.instance, "slotsHash"))[x + "_" + y] as Slot;

@@ -78,7 +78,7 @@ public class OtherScriptTests
                 control.transform.localPosition = new Vector3(100 * i, -400, 0);
                 GameObject area = new GameObject("area");
                 area.transform.parent = control.transform;
-                area.transform.localPosition = Vector3.zero;
+                area.transform.localPosition = new Vector3(0, 0, 0);
                 area.AddComponent<BoxCollider>().size = new Vector3(80, 80, 1);
             }
         });

@@ -40,10 +40,7 @@ public class PlayTests
     public void ClearThenChainClearRaisesTheComboAndTheScore()
     {
         Player p = Game.InGame();
-        p.Colour(B, A, A);
-        p.DropAt(0);
-        p.Colour(A, B, B);
-        string log = p.DropAt(0) + p.Run("wait 2");
+        string log = p.Chain();
         Assert.Null(Game.Cell(0, 0));
         HUD hud = HUD.instance;
         Assert.Equal("COMBO 2", hud.comboTxt.shownText);

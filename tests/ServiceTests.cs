@@ -12,11 +12,8 @@ public class ServiceTests
     public void RecordsAndPlayTimeAreSavedEncodedAndReadBackOnTheNextStart()
     {
         Player p = Game.InGame();
-        p.Colour(B, A, A);
-        p.DropAt(0);
-        p.Colour(A, B, B);
-        p.DropAt(0);
-        p.Run("wait 2", "pause", "wait 20", "resume", "press continueGame", "wait 1");
+        p.Chain();
+        p.Run("pause", "wait 20", "resume", "press continueGame", "wait 1");
         float now = Time.realtimeSinceStartup;
         p.Run("quit");
         string file = File.ReadAllText(Path.Combine(Game.Dir, "can.txt"), Encoding.ASCII);

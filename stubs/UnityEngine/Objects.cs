@@ -26,7 +26,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return o is Object obj ? this == obj : o == null && destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static Object Instantiate(Object original) { return Engine.Clone((GameObject)original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)(Object)Engine.Clone((GameObject)(Object)original); }
@@ -50,8 +49,6 @@ namespace UnityEngine
         internal bool isAsset, keep, awoken;
         bool _active = true;
         public Transform transform;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
@@ -22,7 +21,6 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float x, float y) : this(x, y, 0) { }
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -30,14 +28,12 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Color
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 
     public struct Rect
@@ -61,14 +57,13 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
 
-    public enum KeyCode { None, Space, UpArrow, DownArrow, RightArrow, LeftArrow }
+    public enum KeyCode { Space, UpArrow, DownArrow, RightArrow, LeftArrow }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsEditor, IPhonePlayer, Android }
+    public enum RuntimePlatform { LinuxPlayer, Android }
 
     /// <summary>Advanced by Engine.Frame: deltaTime and time are scaled by timeScale, realtimeSinceStartup is not.</summary>
     public static class Time
