@@ -11,7 +11,7 @@ public class iTween : MonoBehaviour
     public enum LoopType { none, pingPong }
 
     Hashtable args;
-    bool isFrom, isLocal, begun, done;
+    bool isLocal, begun, done;
     Vector3 from, to;
     float delay, duration, elapsed;
 
@@ -42,7 +42,6 @@ public class iTween : MonoBehaviour
     {
         iTween tween = target.AddComponent<iTween>();
         tween.args = args;
-        tween.isFrom = isFrom;
         tween.isLocal = args["islocal"] is bool local && local;
         tween.delay = args.Contains("delay") ? Convert.ToSingle(args["delay"]) : 0;
         if (isFrom)

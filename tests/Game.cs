@@ -75,8 +75,6 @@ static class Game
         return Log.ToString(from, Log.Length - from);
     }
 
-    public static string Show(this Player player) { return player.Run("show"); }
-
     /// <summary>A returning player's game scene with the first piece falling.</summary>
     public static Player InGame(bool keepSave = false)
     {

@@ -46,7 +46,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
-        internal bool isAsset, keep, awoken;
+        internal bool isAsset, keep;
         bool _active = true;
         public Transform transform;
 
