@@ -183,9 +183,14 @@ public class AchievementMgr : MonoBehaviour {
             int gc_diff = int.Parse(data["gc_diff"].ToString());
             if (gs_diff == 1) {
                 Debug.Log("key" + key);
-                // With isAdd false, local cur stays unchanged and cur itself is sent as the
-                // increment.
-                reportProgess(key, int.Parse(data["cur"].ToString()), false);
+                // The whole local progress is sent as a share of the target, which the service
+                // sets rather than adds to; an entry at its target is reported unlocked.
+                int target = int.Parse(data["target"].ToString());
+                Social.ReportProgress((string) data["gs_id"], int.Parse(data["cur"].ToString()) * 100.0 / target, (bool success) => {
+                    if (success) {
+                        data["gs_diff"] = 0;
+                    }
+                });
             }
         }
     }

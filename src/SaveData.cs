@@ -87,6 +87,8 @@ public class SaveData
             fs.Close();
 		} catch (Exception e) {
 			Debug.LogError ("Save Error: " + e.Message);
+			// A failed write is closed too, so the next save does not reuse its stream.
+			if (fs != null) fs.Close();
 		}
 	}
 
@@ -125,6 +127,7 @@ public class SaveData
 		} else {
 			Debug.Log ("create file");
 			fs = File.Create (path);
+			fs.Close();
 		}
 		isInit = true;
 	}

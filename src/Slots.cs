@@ -761,6 +761,8 @@ public class Slots : MonoBehaviour {
 		SaveData.removeKey("slots");
 		SaveData.removeKey("lv");
 		SaveData.removeKey("curClearNum");
+		SaveData.removeKey("curLvScore");
+		SaveData.removeKey("curLvMaxCombo");
 		
 		SaveData.setInt("score", 0);
 		for (int i = 0; i < row; i++)

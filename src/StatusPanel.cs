@@ -13,6 +13,8 @@ public class StatusPanel : MonoBehaviour {
 		// Labels are filled once, when the panel opens.
 		ttcount.text = GData.totalCount + "";
 		ttcount.Commit();
+		// Adds this session's seconds so far, so the total is current when the panel opens.
+		TotalTime.instance.updateTime();
 		tttime.text = TotalTime.instance.time;
 		tttime.Commit();
 		maxCombo.text = SaveData.getInt("maxCombo") + "";

@@ -122,8 +122,19 @@ public class RuleTests
         Hashtable tier = (Hashtable)AchievementMgr.instance.dumpData()["ccount1"];
         Assert.Equal(1, tier["gs_diff"]);
         log = p.Run("wait 1");
-        Assert.Contains("[play games] achievement ACHIEVEMENT_ID_CCOUNT1 +6 = 6", log);
+        Assert.Contains("[play games] achievement ACHIEVEMENT_ID_CCOUNT1 progress 12", log);
         Assert.Equal(0, tier["gs_diff"]);
+
+        // Progress already sent is not sent again as an increment; an unlock is retried as one.
+        AchievementMgr.instance.clearCountReport(4);
+        AchievementMgr.instance.logout();
+        AchievementMgr.instance.clearCountReport(5);
+        AchievementMgr.instance.maxScore(1000);
+        log = CallAndLog(() => AchievementMgr.instance.login());
+        Assert.Contains("[play games] achievement ACHIEVEMENT_ID_CCOUNT1 progress 30", log);
+        Assert.DoesNotContain("+15", log);
+        Assert.Contains("[play games] achievement ACHIEVEMENT_ID_SCORE1 unlocked", log);
+        Assert.DoesNotContain("ACHIEVEMENT_ID_SCORE1 +", log);
     }
 
     [Fact]

@@ -29,7 +29,7 @@ public class ServiceTests
         string screen = p.Show();
         foreach (string text in new[] { "ttcount: 6", "maxCombo: 2", "highScore: 9", "highLv: 0", "onceNum: 3" })
             Assert.Contains("text " + text, screen);
-        Assert.Contains("text tttime: 00:00:" + played.ToString("00"), screen);
+        Assert.Contains("text tttime: 00:00:" + (played + 1).ToString("00"), screen);
     }
 
     [Fact]

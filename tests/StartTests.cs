@@ -35,10 +35,14 @@ public class StartTests
 
         Assert.Contains("[admob] banner shown", p.Run("press showStatusPanel"));
         string screen = p.Show();
-        foreach (string text in new[] { "ttcount: 321", "tttime: 01:02:05", "maxCombo: 4", "highScore: 900", "highLv: 6", "onceNum: 5" })
+        foreach (string text in new[] { "ttcount: 321", "tttime: 01:02:06", "maxCombo: 4", "highScore: 900", "highLv: 6", "onceNum: 5" })
             Assert.Contains("text " + text, screen);
         Assert.Contains("[admob] banner hidden", p.Run("press closeThis"));
         Assert.DoesNotContain("ttcount", p.Show());
+
+        // Minutes later, with no pause, the panel counts this session's seconds too.
+        p.Run("wait 120", "press showStatusPanel");
+        Assert.Contains("text tttime: 01:04:06", p.Show());
     }
 
     [Fact]
