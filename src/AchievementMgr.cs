@@ -142,20 +142,20 @@ public class AchievementMgr : MonoBehaviour {
         });
     }
 
-    public void reportProgess(string achi_id, int count, bool isAdd = true) {
+    public void reportProgress(string achi_id, int count, bool isAdd = true) {
         // A key not in achiData gives null here, and the next line throws NullReferenceException.
         Hashtable data = achiData[achi_id] as Hashtable;
         int cur_val = int.Parse(data["cur"].ToString());
-        int bee_added;
+        int new_val;
         if (isAdd) {
-            bee_added = cur_val + count;
+            new_val = cur_val + count;
         } else {
-            bee_added = cur_val;
+            new_val = cur_val;
         }
-        data["cur"] = bee_added;
+        data["cur"] = new_val;
         int target = int.Parse(data["target"].ToString());
         // A target of 0 throws DivideByZeroException.
-        int percent = bee_added * 100 / target;
+        int percent = new_val * 100 / target;
         string gcID = (string) data["gs_id"];
         // gs_diff stays 1 until the service confirms, so a failed or unsent report is retried by
         // syncToCloud after the next sign-in. The callback writes into this same entry.
@@ -224,7 +224,7 @@ public class AchievementMgr : MonoBehaviour {
                 // for the tier before it. With count 1200, ccount1 to ccount6 each get 1200,
                 // ccount7 gets 1000, ccount8 500, ccount9 100 and ccount10 10. The int casts
                 // truncate, so small counts fall to 0 for the last tiers.
-                count = (int) (count * 0.83333333333333337);
+                count = (int) (count * 0.8333333333333334);
             } else if (i == 8) {
                 count = (int) (count * 0.5);
             } else if (i == 9) {
@@ -235,7 +235,7 @@ public class AchievementMgr : MonoBehaviour {
 
             // isAdd stays true here, so count is added to each tier's cur on every call. It is an
             // increment, not a running total.
-            reportProgess("ccount" + i, count);
+            reportProgress("ccount" + i, count);
         }
     }
 
