@@ -12,23 +12,22 @@ public class GData
 		
 		public static bool isReady;
 		
-		//总游戏局数
-		private static int _ttc;
+		private static int _totalCount;
 		
 		public static bool isShowAD = true;
 		
 		/// <summary>
-		/// Count of games played, loaded from save data on first start.
+		/// Blocks cleared over all games, saved as totalCount and loaded from it on first start.
 		/// </summary>
 		public static int totalCount
 		{
 			get
 			{
-				return _ttc;
+				return _totalCount;
 			}
 			set
 			{
-				_ttc = value;
+				_totalCount = value;
 			}
 		}
 	
