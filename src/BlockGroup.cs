@@ -291,10 +291,10 @@ public class BlockGroup : MonoBehaviour {
 		}else{//万能方块
 			// Universe block clears every block of the color it lands on, or of type A when
 			// nothing is beneath it.
-			Slot aboveSlot = Slots.instance.getDownSlot(bottomSlot);
+			Slot downSlot = Slots.instance.getDownSlot(bottomSlot);
 			
-			if(aboveSlot != null){
-        		Slots.instance.pickupSameTypeBlock(aboveSlot.block.type, false);
+			if(downSlot != null){
+        		Slots.instance.pickupSameTypeBlock(downSlot.block.type, false);
 			}else{
 				Slots.instance.pickupSameTypeBlock(Block.eType.A, true);
 			}
