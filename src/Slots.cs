@@ -123,9 +123,9 @@ public class Slots : MonoBehaviour {
 			obj.transform.parent = transform;
 			
 			Slot tempSlot = slotsHash["4_"+(row-1)]as Slot;
-			// Spawns above column 4 of the top row: 28 is one slot width and 100 is extra
-			// clearance above the grid.
-			obj.transform.localPosition = new Vector3(tempSlot.pos.x, tempSlot.pos.y + 28 + 100, -5.3f);
+			// Spawns above column 4 of the top row: one slot width and 100 of extra clearance above
+			// the grid.
+			obj.transform.localPosition = new Vector3(tempSlot.pos.x, tempSlot.pos.y + Slot.SIZE + 100, -5.3f);
 			curBlockG = obj.GetComponent<BlockGroup>();
 			
 			curBlockG.startMove();
@@ -138,7 +138,7 @@ public class Slots : MonoBehaviour {
 		obj.transform.parent = transform;
 		
 		Slot tempSlot = slotsHash["4_"+(row-1)]as Slot;
-		obj.transform.localPosition = new Vector3(tempSlot.pos.x, tempSlot.pos.y + 28 + 100, -5.3f);
+		obj.transform.localPosition = new Vector3(tempSlot.pos.x, tempSlot.pos.y + Slot.SIZE + 100, -5.3f);
 		curBlockG = obj.GetComponent<BlockGroup>();
 		
 		curBlockG.startMove();
@@ -219,7 +219,7 @@ public class Slots : MonoBehaviour {
 			{
 				// Slots are spaced 28 horizontally and 26 vertically, so slot 2_3 sits at (56,
 				// 78).
-				Slot slot = new Slot(new Vector2(28*i, 26*j), new Vector2(i, j));
+				Slot slot = new Slot(new Vector2(Slot.SIZE*i, Slot.HEIGHT*j), new Vector2(i, j));
 				slotsHash[i+"_"+j] = slot;
 				if(saveData.Contains(i+"_"+j)){
 					GameObject prb = Resources.Load<GameObject>("SingleBlock");
@@ -386,10 +386,10 @@ public class Slots : MonoBehaviour {
 	/// Locks a landed three-block piece into the grid from the bottom slot upward; any block left
 	/// without a slot means the column overflowed, which ends the game.
 	/// </summary>
-	public void fillBlock(Block[] blocks, Vector2 BottomVc2){
+	public void fillBlock(Block[] blocks, Vector2 bottomVc2){
 		curBlockG = null;
 		
-		Slot tempSlot = slotsHash[BottomVc2.x+"_"+BottomVc2.y]as Slot;
+		Slot tempSlot = slotsHash[bottomVc2.x+"_"+bottomVc2.y]as Slot;
 			
 			blocks[0].slot = tempSlot;
 			 tempSlot.block = blocks[0];
