@@ -24,9 +24,9 @@ public class SaveData
 
     static FileStream fs;
 	
-	public static void setInt (string key, int value1)
+	public static void setInt (string key, int value)
 	{
-		valueHash[key] = value1;
+		valueHash[key] = value;
 	}
 	
 	public static int getInt (string key)
@@ -40,9 +40,9 @@ public class SaveData
 		return int.Parse (valueHash[key].ToString ());
 	}
 	
-	public static void setStr (string key, string value1)
+	public static void setStr (string key, string value)
 	{
-		valueHash[key] = value1;
+		valueHash[key] = value;
 	}
 	
 	public static string getStr (string key)
@@ -50,9 +50,9 @@ public class SaveData
 		return valueHash[key].ToString ();
 	}
 
-    public static void setHash(string key, Hashtable value1)
+    public static void setHash(string key, Hashtable value)
     {
-        valueHash[key] = value1;
+        valueHash[key] = value;
     }
 
     public static Hashtable getHash(string key)
