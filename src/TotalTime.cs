@@ -101,11 +101,10 @@ public class TotalTime : MonoBehaviour
 
     string getTime(int valueSec, bool isShowSec=true)
     {
-        int allSec = valueSec;
         // For example, 3725 seconds gives 01:02:05.
-        int hour = (int)(allSec / 3600f);
-        int min = (allSec % 3600) / 60;
-        int second = allSec % 60;
+        int hour = (int)(valueSec / 3600f);
+        int min = (valueSec % 3600) / 60;
+        int second = valueSec % 60;
         if (isShowSec)
         {
             return hour.ToString("00") + ":" + min.ToString("00") + ":" + second.ToString("00");
