@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: scripts that no scene of this game places, run by the engine as Unity would.</summary>
+/// <summary>Scripts that no scene of this game places, run by the engine as Unity would.</summary>
 public class OtherScriptTests
 {
     /// <summary>A scene of one object whose fields are set before Awake.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Block.eType;
 
-/// <summary>Jobs 5 to 9: piece control, clearing, levels, game over and pause, resume.</summary>
+/// <summary>Piece control, clearing, levels, game over and pause, resume.</summary>
 public class PlayTests
 {
     [Fact]

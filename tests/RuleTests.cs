@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Block.eType;
 
-/// <summary>The rules that the jobs rest on: matches, score, level targets, moves, achievements.</summary>
+/// <summary>The rules that play rests on: matches, score, level targets, moves, achievements.</summary>
 public class RuleTests
 {
     [Theory]

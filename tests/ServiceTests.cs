@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Block.eType;
 
-/// <summary>Jobs 10 to 12: records and play time, achievements and boards, analytics and ads.</summary>
+/// <summary>Records and play time, achievements and boards, analytics and ads.</summary>
 public class ServiceTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 4: the start screen, its panels and buttons, and starting a game.</summary>
+/// <summary>The start screen, its panels and buttons, and starting a game.</summary>
 public class StartTests
 {
     [Fact]
