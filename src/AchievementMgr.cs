@@ -130,11 +130,11 @@ public class AchievementMgr : MonoBehaviour {
     public void unlockAchievement(string achi_id) {
         Hashtable data = achiData[achi_id] as Hashtable;
         data["cur"] = data["target"];
-        string gcID = (string) data["gs_id"];
+        string gsID = (string) data["gs_id"];
         // Marked pending before the report, and cleared only in the success callback.
         data["gs_diff"] = 1;
         // 100.0 reports the achievement as fully complete, whatever its target.
-        Social.ReportProgress(gcID, 100.0, (bool success) => {
+        Social.ReportProgress(gsID, 100.0, (bool success) => {
             if (success) {
                 Debug.Log("report achievement success");
                 data["gs_diff"] = 0;
@@ -156,12 +156,12 @@ public class AchievementMgr : MonoBehaviour {
         int target = int.Parse(data["target"].ToString());
         // A target of 0 throws DivideByZeroException.
         int percent = new_val * 100 / target;
-        string gcID = (string) data["gs_id"];
+        string gsID = (string) data["gs_id"];
         // gs_diff stays 1 until the service confirms, so a failed or unsent report is retried by
         // syncToCloud after the next sign-in. The callback writes into this same entry.
         data["gs_diff"] = 1;
 
-        ((PlayGamesPlatform) Social.Active).IncrementAchievement(gcID, count, (bool success) => {
+        ((PlayGamesPlatform) Social.Active).IncrementAchievement(gsID, count, (bool success) => {
             if (success) {
                 data["gs_diff"] = 0;
             }
