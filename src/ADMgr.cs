@@ -5,8 +5,6 @@ public class ADMgr : MonoBehaviour
 {
     private static ADMgr _instance;
 
-    public ADMgr() { }
-
     public static ADMgr instance
     {
         get
