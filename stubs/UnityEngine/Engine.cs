@@ -225,10 +225,13 @@ namespace UnityEngine
             return methods[key] = found;
         }
 
-        static void CallAll(MonoBehaviour b, string name, object arg)
+        /// <summary>Calls the script's method of that name, if it has one; false when it has none.</summary>
+        internal static bool CallAll(MonoBehaviour b, string name, object arg)
         {
             MethodInfo m = FindMethod(b.GetType(), name, arg != null);
-            if (m != null) Call(b, m, m.GetParameters().Length == 1 ? new[] { arg ?? Type.Missing } : null);
+            if (m == null) return false;
+            Call(b, m, m.GetParameters().Length == 1 ? new[] { arg ?? Type.Missing } : null);
+            return true;
         }
 
         /// <summary>An exception in a script is logged and the frame goes on, as in Unity.</summary>

@@ -101,13 +101,7 @@ namespace UnityEngine
         {
             bool found = false;
             foreach (Component c in components.ToArray())
-            {
-                if (!(c is MonoBehaviour) || c.destroyed) continue;
-                MethodInfo m = Engine.FindMethod(c.GetType(), methodName, value != null);
-                if (m == null) continue;
-                found = true;
-                Engine.Call(c, m, m.GetParameters().Length == 1 ? new[] { value ?? Type.Missing } : null);
-            }
+                if (c is MonoBehaviour mb && !c.destroyed && Engine.CallAll(mb, methodName, value)) found = true;
             if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
