@@ -70,8 +70,14 @@ static class Game
     /// <summary>Runs the commands and returns what they printed.</summary>
     public static string Run(this Player player, params string[] commands)
     {
+        return Logged(() => { foreach (string c in commands) player.Exec(c); });
+    }
+
+    /// <summary>Runs the action and returns what it printed.</summary>
+    public static string Logged(Action action)
+    {
         int from = Log.Length;
-        foreach (string c in commands) player.Exec(c);
+        action();
         return Log.ToString(from, Log.Length - from);
     }
 

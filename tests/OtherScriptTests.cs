@@ -24,9 +24,7 @@ public class OtherScriptTests
         Assert.Equal("您已消费5积分,剩余积分:20", main.outputText);
         main.gameObject.SendMessage("onPointsChange", "{\"deltaPoints\":3,\"remainPoints\":23}");
         Assert.Equal("您剩余积分:23", main.outputText);
-        int from = Game.Log.Length;
-        main.gameObject.SendMessage("onPointsChange", "points");
-        Assert.Contains("[exception]", Game.Log.ToString(from, Game.Log.Length - from));
+        Assert.Contains("[exception]", Game.Logged(() => main.gameObject.SendMessage("onPointsChange", "points")));
         Assert.Equal("积分变化JSON：points", main.outputText);
     }
 
@@ -38,16 +36,15 @@ public class OtherScriptTests
         {
             Application.platform = RuntimePlatform.Android;
             QuasatorAdsSDK.init();
-            int from = Game.Log.Length;
-            QuasatorAdsSDK.showBanner(true);
-            QuasatorAdsSDK.spendPoints(5);
-            QuasatorAdsSDK.queryPoints();
-            Assert.Equal("[android] currentActivity.showBanner(True)\n[android] currentActivity.spendPoints(5)\n[android] currentActivity.queryPoints()\n",
-                Game.Log.ToString(from, Game.Log.Length - from));
+            string log = Game.Logged(() =>
+            {
+                QuasatorAdsSDK.showBanner(true);
+                QuasatorAdsSDK.spendPoints(5);
+                QuasatorAdsSDK.queryPoints();
+            });
+            Assert.Equal("[android] currentActivity.showBanner(True)\n[android] currentActivity.spendPoints(5)\n[android] currentActivity.queryPoints()\n", log);
             Application.platform = RuntimePlatform.LinuxPlayer;
-            from = Game.Log.Length;
-            QuasatorAdsSDK.hideBanner();
-            Assert.Equal(from, Game.Log.Length);
+            Assert.Equal("", Game.Logged(QuasatorAdsSDK.hideBanner));
         }
         finally
         {

@@ -106,10 +106,10 @@ public class RuleTests
     {
         Player p = Game.Start();
         p.Run("wait 1");
-        Assert.DoesNotContain("SCORE1", p.Run("wait 0") + CallAndLog(() => AchievementMgr.instance.maxScore(999)));
-        Assert.Contains("ACHIEVEMENT_ID_SCORE1 unlocked", CallAndLog(() => AchievementMgr.instance.maxScore(1000)));
-        Assert.Contains("ACHIEVEMENT_ID_COMBO1 unlocked", CallAndLog(() => AchievementMgr.instance.maxCombo(3)));
-        Assert.DoesNotContain("COMBO2", CallAndLog(() => AchievementMgr.instance.maxCombo(4)));
+        Assert.DoesNotContain("SCORE1", p.Run("wait 0") + Game.Logged(() => AchievementMgr.instance.maxScore(999)));
+        Assert.Contains("ACHIEVEMENT_ID_SCORE1 unlocked", Game.Logged(() => AchievementMgr.instance.maxScore(1000)));
+        Assert.Contains("ACHIEVEMENT_ID_COMBO1 unlocked", Game.Logged(() => AchievementMgr.instance.maxCombo(3)));
+        Assert.DoesNotContain("COMBO2", Game.Logged(() => AchievementMgr.instance.maxCombo(4)));
     }
 
     [Fact]
@@ -117,7 +117,7 @@ public class RuleTests
     {
         Player p = Game.Start();
         p.Run("wait 0.1");
-        string log = CallAndLog(() => AchievementMgr.instance.clearCountReport(6));
+        string log = Game.Logged(() => AchievementMgr.instance.clearCountReport(6));
         Assert.Contains("ACHIEVEMENT_ID_CCOUNT1 failed: signed out", log);
         Hashtable tier = (Hashtable)AchievementMgr.instance.dumpData()["ccount1"];
         Assert.Equal(1, tier["gs_diff"]);
@@ -130,7 +130,7 @@ public class RuleTests
         AchievementMgr.instance.logout();
         AchievementMgr.instance.clearCountReport(5);
         AchievementMgr.instance.maxScore(1000);
-        log = CallAndLog(() => AchievementMgr.instance.login());
+        log = Game.Logged(() => AchievementMgr.instance.login());
         Assert.Contains("[play games] achievement ACHIEVEMENT_ID_CCOUNT1 progress 30", log);
         Assert.DoesNotContain("+15", log);
         Assert.Contains("[play games] achievement ACHIEVEMENT_ID_SCORE1 unlocked", log);
@@ -141,9 +141,9 @@ public class RuleTests
     public void LeaderboardDumpListsWhatThisRunReported()
     {
         Game.Start().Run("wait 1");
-        Assert.DoesNotContain("Leaderboard", CallAndLog(() => AchievementMgr.instance.dumpLeaderboardData()));
+        Assert.DoesNotContain("Leaderboard", Game.Logged(() => AchievementMgr.instance.dumpLeaderboardData()));
         AchievementMgr.instance.reportScore("LEADERBOARD_ID_DUMP", 77);
-        string log = CallAndLog(() => AchievementMgr.instance.dumpLeaderboardData());
+        string log = Game.Logged(() => AchievementMgr.instance.dumpLeaderboardData());
         Assert.Contains("Got 1 scores", log);
         Assert.Contains("\tplayer 77 ", log);
     }
@@ -163,12 +163,5 @@ public class RuleTests
         Assert.False(hud.newScore.activeSelf);
         hud.showScore(11);
         Assert.True(hud.newScore.activeSelf);
-    }
-
-    static string CallAndLog(System.Action action)
-    {
-        int from = Game.Log.Length;
-        action();
-        return Game.Log.ToString(from, Game.Log.Length - from);
     }
 }
